@@ -478,8 +478,6 @@ public class GameController : MonoBehaviour {
 		iscompleted = true;
 		StartCoroutine("MyMenues",0);
         Advertisement.Show();
-		// TimeScore also runs inside MyMenues, so Totalscore is added to PlayerPrefs more than
-		// once per round.
 		TimeScore(timeLeft);
 		if(Application.loadedLevelName == "CityScene" || Application.loadedLevelName == "MilitaryScene")
 		{
@@ -501,7 +499,6 @@ public class GameController : MonoBehaviour {
 		// 1 more before freezing.
 		if(Application.loadedLevelName == "CityScene" || Application.loadedLevelName == "MilitaryScene" || Application.loadedLevelName == "MainMenu")
 		{
-			TimeScore(timeLeft);
 			GameObject.Find("Sound").SendMessage("SoundOFF");
 		    yield return new WaitForSeconds(2f);
 		    hood.enabled = false;

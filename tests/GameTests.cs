@@ -36,4 +36,25 @@ public class GameTests
         Assert.Equal("SceneSelection", Application.loadedLevelName);
         Assert.True(Shown("Maps"));
     }
+
+    const string Play = "call GameManager BtnClick Play", City = "call Maps SelectScene", Level1 = "call 1 Selectlevel 1";
+
+    static string Text(string name)
+    {
+        return GameObject.Find(name).GetComponent<UnityEngine.UI.Text>().text;
+    }
+
+    [Fact]
+    public void ClearingALevelAddsItsTotalOnceAndUnlocksTheNext()
+    {
+        Run(Play, City, Level1, "call GameManager CalculateScore 300");
+        for (int kill = 0; kill < 4; kill++)
+            Run("call GameManager enemyCount 1");
+        Run("wait 4");
+        Assert.Equal("300", Text("Score"));
+        Assert.True(Shown("LevelUpPanel"));
+        Assert.Equal(Text("LevelScore"), PlayerPrefs.GetFloat("Totalscore").ToString("0"));
+        Assert.Equal(3, PlayerPrefs.GetInt("Scene_1_Level_Complete_"));
+        Assert.Equal(0, Time.timeScale);
+    }
 }
