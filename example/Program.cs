@@ -49,8 +49,7 @@ public static class Program
         switch (word[0])
         {
             case "call":
-                var button = target.GetComponent<Selectable>();
-                if (button && !(button.enabled && button.interactable))
+                if (Locked(target.GetComponent<Selectable>()))
                     Console.WriteLine(word[1] + " is locked");
                 else
                     target.SendMessage(word[2], word.Length > 3 ? Argument(word[3]) : null);
@@ -87,6 +86,12 @@ public static class Program
         while (Engine.Frame()) { }
     }
 
+    // A disabled or not interactable button neither shows as clickable nor takes a click.
+    static bool Locked(Selectable button)
+    {
+        return button && !(button.enabled && button.interactable);
+    }
+
     static object Argument(string text)
     {
         float number;
@@ -109,7 +114,7 @@ public static class Program
                     Text t when t.enabled => " \"" + t.text + "\"",
                     Toggle t => t.isOn ? " on" : " off",
                     Scrollbar s => " value " + s.value,
-                    Selectable s when !(s.enabled && s.interactable) => " locked",
+                    Selectable s when Locked(s) => " locked",
                     Text or Image or Canvas => ((Behaviour)c).enabled ? "" : " hidden",
                     Animation a when a.playing != null => " playing " + a.playing,
                     AudioSource a when a.isPlaying => " plays " + a.clip.name + (a.loop ? " looped" : ""),
