@@ -55,6 +55,7 @@ public class MultipleSoundControl : MonoBehaviour {
         else
         {
             PlayerPrefs.SetInt("Sound", 0);
+            StopCoroutine("StartSound");
             Asource.Pause();
         }
     }

@@ -92,6 +92,7 @@ public class WayPoint : MonoBehaviour
         {
             Debug.Log("fire");
             On = true;
+            StopCoroutine("SoundWait");
             Sound();
             StartCoroutine("WaitFire");
         }
@@ -99,7 +100,7 @@ public class WayPoint : MonoBehaviour
     public void Sound()
     {
         // SoundWait calls back here, so once On is set the fire clip repeats every 2 seconds for
-        // good.
+        // good; each new shot in wait() restarts that one loop.
         if (On == true)
         {
             StartCoroutine("SoundWait");

@@ -154,9 +154,16 @@ namespace UnityEngine
         public void StartCoroutine(string methodName, object value = null)
         {
             var m = GetType().GetMethod(methodName, Engine.Any);
-            var routine = new Engine.Routine { owner = this, body = (IEnumerator)m.Invoke(this, m.GetParameters().Length == 0 ? null : new[] { value }) };
+            var routine = new Engine.Routine { owner = this, name = methodName, body = (IEnumerator)m.Invoke(this, m.GetParameters().Length == 0 ? null : new[] { value }) };
             if (routine.Step())
                 Engine.routines.Add(routine);
+        }
+
+        // A stopped coroutine loses its owner, and Engine.Frame drops it unrun.
+        public void StopCoroutine(string methodName)
+        {
+            foreach (var routine in Engine.routines.Where(r => r.owner == this && r.name == methodName))
+                routine.owner = null;
         }
     }
 
@@ -342,6 +349,7 @@ namespace UnityEngine
         internal class Routine
         {
             internal MonoBehaviour owner;
+            internal string name;
             internal IEnumerator body;
             double until;
             int since;

@@ -115,6 +115,8 @@ public class GameTests
         Run("wait 5");
         Assert.Equal("Theme", audio.clip.name);
         Assert.True(audio.isPlaying && audio.loop);
+        Run(Play, "call GameManager BtnClick Menu", "toggle SoundToggle", "wait 5");
+        Assert.False(MusicPlays());
     }
 
     [Fact]
@@ -324,6 +326,8 @@ public class GameTests
         Assert.True(Shown("Health0"));
         Run("wait 10");
         Assert.True(Shown("Health1"));
+        Run("wait 3");
+        Assert.Equal(3, Count(Run("wait 6"), "sound EnemyFire"));
     }
 
     [Fact]
