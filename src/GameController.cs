@@ -77,8 +77,8 @@ public class GameController : MonoBehaviour {
     void Update () {
         if (Application.loadedLevelName == "CityScene" || Application.loadedLevelName == "MilitaryScene")
         {
-            // The countdown stops once IsOver is set, so a death and a timeout cannot both end the
-            // round.
+            // The countdown stops once IsOver is set; a clear, a death or a timeout sets it, and
+            // only the first of them ends the round.
             if (timeLeft > 0 && !IsOver)
             {
                 timeLeft -= Time.deltaTime;
@@ -92,16 +92,16 @@ public class GameController : MonoBehaviour {
                 Timeup.enabled = true;
                 StartCoroutine("MyMenues", 1);
                 Advertisement.Show();
-                // timeLeft is negative here, so the time score added to the total is below zero.
-                TimeScore(timeLeft);
+                // No time is left, so the time score is 0.
+                TimeScore(0);
             }
         }
 		
 		if(Application.loadedLevelName == "CityScene" || Application.loadedLevelName == "MilitaryScene")
 		{
 			// Level clear fires once when kills reach the target; iscompleted blocks a second
-			// levelUp on later frames.
-			if(TargetEnemy == EnemyCount && iscompleted == false)
+			// levelUp on later frames, and IsOver a clear after a death or a timeout.
+			if(TargetEnemy == EnemyCount && iscompleted == false && !IsOver)
 			{
 				if(iscompleted == true)
 					return;
@@ -130,9 +130,12 @@ public class GameController : MonoBehaviour {
     //This coding is to calculate the HP of the player....
     public void PlayerDie(float damage)
     {
-        // Each 10 hp band swaps one health image for the next, so damage skipping a band leaves
-        // the older image lit; 100 minus 2 gives 98 and keeps health[0].
+        // Each 10 hp band shows its own health image once the others are hidden; 100 minus 2
+        // gives 98 and keeps health[0].
         hp -= damage;
+        if (hp > 0)
+            foreach (GameObject image in health)
+                image.SetActive(false);
         if (hp <= 100 && hp > 90)
         {
             health[0].SetActive(true);
@@ -184,8 +187,8 @@ public class GameController : MonoBehaviour {
             health[9].SetActive(true);
         }
 
-        // Death needs hp below zero; hp exactly 0 matches no band and does not end the round.
-        if (hp < 0 && !IsOver)
+        // Death comes at hp 0 or below.
+        if (hp <= 0 && !IsOver)
         {
             GameObject.Find("Sound").SendMessage("SoundOFF");
             if (PlayerPrefs.GetInt("Sound") == 1)
@@ -476,6 +479,7 @@ public class GameController : MonoBehaviour {
 	public void levelUp()
 	{
 		iscompleted = true;
+		IsOver = true;
 		StartCoroutine("MyMenues",0);
         Advertisement.Show();
 		TimeScore(timeLeft);

@@ -13,7 +13,8 @@ public class MultipleSoundControl : MonoBehaviour {
 	// Use this for initialization
 	void Awake () {
 		Asource = GetComponent<AudioSource>();
-		if(PlayerPrefs.GetInt("Sound") == 1)
+		// Awake runs before OnEnable writes the first launch's default, so an unset Sound reads as on.
+		if(PlayerPrefs.GetInt("Sound", 1) == 1)
 		{
             // The toggle only exists in scene 0, so it is synced there only.
             if (Application.loadedLevel == 0)

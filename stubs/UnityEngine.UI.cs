@@ -8,6 +8,7 @@ namespace UnityEngine.Events
         Action<T> calls;
 
         public void AddListener(Action<T> call) { calls += call; }
+        public void RemoveListener(Action<T> call) { calls -= call; }
         public void Invoke(T arg) { if (calls != null) calls(arg); }
     }
 }

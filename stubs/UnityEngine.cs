@@ -257,7 +257,7 @@ namespace UnityEngine
     {
         internal static Dictionary<string, object> values = new Dictionary<string, object>();
 
-        public static int GetInt(string key) { return values.TryGetValue(key, out var v) && v is int i ? i : 0; }
+        public static int GetInt(string key, int defaultValue = 0) { return values.TryGetValue(key, out var v) && v is int i ? i : defaultValue; }
         public static float GetFloat(string key) { return values.TryGetValue(key, out var v) && v is float f ? f : 0; }
         public static void SetInt(string key, int value) { values[key] = value; }
         public static void SetFloat(string key, float value) { values[key] = value; }
