@@ -147,12 +147,15 @@ public class GameTests
     }
 
     [Fact]
-    public void LevelSelectionOpensTheUnlockedLevels()
+    public void LevelSelectionOpensTheUnlockedLevelsAndRefusesTheLocked()
     {
         PlayerPrefs.SetInt("Scene_1_Level_Complete_", 3);
         Run(Play, SelectMap);
         Assert.True(GameObject.Find("2").GetComponent<Button>().interactable);
         Assert.False(GameObject.Find("3").GetComponent<Button>().interactable);
+        Assert.Contains("3 is locked", Run("call 3 Selectlevel 3"));
+        Assert.Equal(1, PlayerPrefs.GetInt("Level_"));
+        Assert.Equal("LevelSelection", Application.loadedLevelName);
         Run("call GameManager BtnClick Back");
         Assert.Equal("SceneSelection", Application.loadedLevelName);
         Run(SelectMap, "call GameManager BtnClick Menu");
@@ -161,15 +164,6 @@ public class GameTests
         Assert.Contains("ad: interstitial", Run(Level2));
         Assert.Equal(2, PlayerPrefs.GetInt("Level_"));
         Assert.Equal("CityScene", Application.loadedLevelName);
-    }
-
-    [Fact]
-    public void ALockedLevelButtonRefusesTheClick()
-    {
-        Run(Play, SelectMap);
-        Assert.Contains("2 is locked", Run(Level2));
-        Assert.Equal(1, PlayerPrefs.GetInt("Level_"));
-        Assert.Equal("LevelSelection", Application.loadedLevelName);
     }
 
     [Fact]
