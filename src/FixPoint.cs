@@ -23,7 +23,6 @@ public class FixPoint : MonoBehaviour
 		player = GameObject.FindWithTag("Player").transform; //The transform of the player
         isstop = true;
         myTransform = gameObject.transform; // get the transform of this gameobject
-        Vector3 temp = Vector3.zero;
         canon.SetActive(false);
     }
     void Update()

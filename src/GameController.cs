@@ -534,7 +534,6 @@ public class GameController : MonoBehaviour {
     //Calculate the number of time and kills scores
 	public void CalculateScore(int score)
 	{
-		int biocore = score;
 		BodyScore = BodyScore+score;
 	}
 	

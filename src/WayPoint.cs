@@ -36,7 +36,6 @@ public class WayPoint : MonoBehaviour
         canon.SetActive(false);
         currentPoint = Points[index]; // set the currentpoint by index.
         targetobj = currentPoint.transform; // set the target by currentpoint transform
-        Vector3 temp = Vector3.zero;
         // Each patroller resets the shared fire flag on start, so enemies begin calm.
         InputControl.isFire = false;
     }

@@ -191,7 +191,6 @@ public class WeaponShop : MonoBehaviour {
     {
         Click();
         // An unset pref gives 0, so gun 0 counts as equipped on first run.
-        int page = PlayerPrefs.GetInt("EquipedWeapon");
         equip[PlayerPrefs.GetInt("EquipedWeapon")].image.enabled = false;
         equiped[PlayerPrefs.GetInt("EquipedWeapon")].image.enabled = true;
     }
