@@ -56,7 +56,7 @@ public class WeaponShop : MonoBehaviour {
         {
             index++;
             message.SetActive(false);
-            guns[(index - 1)].SetActive(false);
+            guns[index - 1].SetActive(false);
             Debug.Log("next" + index);
             guns[index].SetActive(true);
             prev.image.enabled = true;
@@ -87,7 +87,7 @@ public class WeaponShop : MonoBehaviour {
             message.SetActive(false);
             guns[index].SetActive(false);
             Debug.Log(index);
-            guns[(index - 1)].SetActive(true);
+            guns[index - 1].SetActive(true);
             index--;
 
         }
@@ -119,7 +119,7 @@ public class WeaponShop : MonoBehaviour {
     {
         if (index == 0)
         {
-            RequiredScore.text = ("Free").ToString();
+            RequiredScore.text = "Free";
         }
         if (index == 1)
         {
@@ -154,7 +154,7 @@ public class WeaponShop : MonoBehaviour {
             // gun 3 shows guns 1 to 3 as unlocked.
             PlayerPrefs.SetInt("GunPurchased", index);
             PlayerPrefs.SetFloat("Totalscore", PlayerPrefs.GetFloat("Totalscore") - requiredScore);
-            RequiredScore.text = ("0").ToString();
+            RequiredScore.text = "0";
             CurrentScore.text = PlayerPrefs.GetFloat("Totalscore").ToString("0");
 
             Buy[PlayerPrefs.GetInt("GunPurchased")].image.enabled = false;
