@@ -3,7 +3,7 @@ using UnityEngine.UI;
 
 public class levelSelection : MonoBehaviour
 {
-    Button btn_name;
+    Button levelButton;
     int LevelNumber;
     public AudioClip ClickBtn;
     GoogleMobileAdsDemoScript admobscript;
@@ -28,24 +28,24 @@ public class levelSelection : MonoBehaviour
 		{
             if (gameObject.GetComponent<Button>())
 			{
-                btn_name = GetComponent<Button>();
+                levelButton = GetComponent<Button>();
 				// The button's GameObject name must be an integer, or int.Parse throws.
-				LevelNumber = int.Parse (btn_name.name);
+				LevelNumber = int.Parse (levelButton.name);
             }
 		} 
     }
     void Start()
     {
-		 if(btn_name)
+		 if(levelButton)
            {
             // For example, a stored value of 3 enables buttons 1 and 2.
             if (LevelNumber < PlayerPrefs.GetInt("Scene_" + PlayerPrefs.GetInt("Scene") + "_Level_Complete_"))
                {
-                btn_name.interactable = true;
+                levelButton.interactable = true;
                }
                else
                {
-                   btn_name.interactable = false;
+                   levelButton.interactable = false;
                }
            }
     
